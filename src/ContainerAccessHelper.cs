@@ -139,7 +139,7 @@ namespace Tweaks
         /// <summary>
         /// An empty list gives 0.
         /// </summary>
-        public static int SumContainerCount(List<Container> containers, string itemName, int quality)
+        public static int SumContainerCount(List<Container> containers, string itemName, int quality = -1)
         {
             int total = 0;
             foreach (Container c in containers)
