@@ -100,7 +100,7 @@ namespace Tweaks.Tests
 
         public void Dispose()
         {
-            foreach (Action a in _restore) a();
+            for (int i = _restore.Count - 1; i >= 0; i--) _restore[i]();
             foreach (GameObject go in _objects) UnityEngine.Object.Destroy(go);
             Player.m_localPlayer = null;
         }
