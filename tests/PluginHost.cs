@@ -19,31 +19,24 @@ namespace Tweaks.Tests
         public static readonly Assembly PluginAssembly = typeof(Plugin).Assembly;
         public static readonly string ConfigPath = Path.Combine(Paths.ConfigPath, "TELVIVEL.Tweaks.cfg");
 
-        public string StartLog { get; }
-
         public PluginHost()
         {
             File.Delete(ConfigPath);
-            StartLog = Start();
+            Start();
         }
 
-        /// <summary>Adds the [BepInPlugin] class to a new GameObject and returns what it logged.</summary>
-        public static string Start()
+        /// <summary>Adds the [BepInPlugin] class to a new GameObject, which runs its Awake.</summary>
+        public static void Start()
         {
             Type pluginType = PluginAssembly.GetTypes().First(t => t.GetCustomAttributes(typeof(BepInPlugin), false).Length > 0);
-            TextWriter console = Console.Out;
-            var log = new StringWriter();
-            Console.SetOut(log);
-            try { new GameObject("BepInEx_Manager").AddComponent(pluginType); }
-            finally { Console.SetOut(console); }
-            return log.ToString();
+            new GameObject("BepInEx_Manager").AddComponent(pluginType);
         }
 
         /// <summary>A new game start: the previous start's patches are gone with its process.</summary>
-        public static string Restart()
+        public static void Restart()
         {
             new Harmony(Plugin.PluginGUID).UnpatchAll(Plugin.PluginGUID);
-            return Start();
+            Start();
         }
 
         public static ConfigEntry<T> Entry<T>(string name)
