@@ -20,8 +20,6 @@ public class ZoneSystem
     public static ZoneSystem instance { get; } = new ZoneSystem();
 
     public bool GetGlobalKey(GlobalKeys key) => m_globalKeys.Contains(key);
-    public void SetGlobalKey(GlobalKeys key) => m_globalKeys.Add(key);
-    public void RemoveGlobalKey(GlobalKeys key) => m_globalKeys.Remove(key);
 }
 
 public class DLCMan

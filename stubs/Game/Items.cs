@@ -35,8 +35,6 @@ public class Inventory
 {
     private readonly List<ItemDrop.ItemData> m_inventory = new List<ItemDrop.ItemData>();
 
-    public List<ItemDrop.ItemData> GetAllItems() => m_inventory;
-
     /// <summary>A quality of -1 counts every quality.</summary>
     public int CountItems(string name, int quality = -1, bool matchWorldLevel = true)
         => Matching(name, quality).Sum(i => i.m_stack);

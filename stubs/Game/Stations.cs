@@ -18,7 +18,6 @@ public class Smelter : MonoBehaviour
     public class ItemConversion
     {
         public ItemDrop m_from;
-        public ItemDrop m_to;
     }
 
     public string m_name = "$piece_smelter";
@@ -180,7 +179,6 @@ public class CookingStation : MonoBehaviour
     public class ItemConversion
     {
         public ItemDrop m_from;
-        public ItemDrop m_to;
         public float m_cookTime = 10f;
     }
 

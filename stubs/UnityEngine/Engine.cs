@@ -10,12 +10,10 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float deltaTime { get; private set; }
 
         /// <summary>The host ends a frame: time moves on and the keys pressed in it are no longer new.</summary>
         public static void Advance(float seconds)
         {
-            deltaTime = seconds;
             time += seconds;
             unscaledTime += seconds;
             Input.s_down.Clear();
@@ -98,14 +96,12 @@ namespace UnityEngine
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Min(float a, float b) => a < b ? a : b;
-        public static float Abs(float f) => System.Math.Abs(f);
         public static float Sin(float f) => (float)System.Math.Sin(f);
         public static float Ceil(float f) => (float)System.Math.Ceiling(f);
         public static int CeilToInt(float f) => (int)System.Math.Ceiling(f);
         public static int FloorToInt(float f) => (int)System.Math.Floor(f);
         /// <summary>Halves round to the even neighbour.</summary>
         public static int RoundToInt(float f) => (int)System.Math.Round(f);
-        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
     }
 
     public struct Vector2

@@ -49,8 +49,6 @@ namespace UnityEngine
                 c.gameObject.m_components.Remove(c);
         }
 
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-
         public static T[] FindObjectsOfType<T>() where T : Object
             => GameObject.s_scene.SelectMany(go => go.m_components).OfType<T>().ToArray();
     }
@@ -210,7 +208,6 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled = true;
     }
 
     public class MonoBehaviour : Behaviour
@@ -236,7 +233,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable<Transform>
+    public class Transform : Component
     {
         internal Transform m_parent;
         internal readonly List<Transform> m_children = new List<Transform>();
@@ -277,9 +274,6 @@ namespace UnityEngine
 
         /// <summary>A direct child by name, or null.</summary>
         public Transform Find(string n) => m_children.FirstOrDefault(c => c.name == n);
-
-        public IEnumerator<Transform> GetEnumerator() => m_children.ToList().GetEnumerator();
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 
         internal override Component CloneFor(GameObject owner)
         {

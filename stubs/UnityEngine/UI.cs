@@ -11,12 +11,10 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public Sprite sprite;
     }
 
     public class HorizontalOrVerticalLayoutGroup : MonoBehaviour
     {
-        public float spacing;
     }
 
     public static class LayoutRebuilder
