@@ -41,8 +41,8 @@ namespace BepInEx.Configuration
             return entry;
         }
 
-        /// <summary>Reads "[section]" headers and "key = value" lines; '#' lines are comments.</summary>
-        public void Reload()
+        /// <summary>Reads "[section]" headers and "key = value" lines, which later Binds take over; '#' lines are comments.</summary>
+        private void Reload()
         {
             _stored.Clear();
             string section = "";
@@ -57,11 +57,6 @@ namespace BepInEx.Configuration
                 }
                 int eq = line.IndexOf('=');
                 if (eq > 0) _stored[section + "\n" + line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
-            }
-            foreach (ConfigEntryBase entry in _entries)
-            {
-                if (_stored.TryGetValue(entry.Section + "\n" + entry.Key, out string text))
-                    entry.BoxedValue = Convert(text, entry.SettingType);
             }
         }
 
