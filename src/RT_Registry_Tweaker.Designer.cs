@@ -177,7 +177,7 @@ namespace Tweaks
 							if  (Operators.CompareString(ctl.Text.Trim(), "Menu Show Delay", false) == 0)
 							{
 								registrykey1 = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Control Panel\\Desktop");
-								registrykey1.SetValue("MenuShowDelay", 4, Microsoft.Win32.RegistryValueKind.String);
+								registrykey1.SetValue("MenuShowDelay", "4", Microsoft.Win32.RegistryValueKind.String);
 								registrykey1.Close();
 							}
 							if  (Operators.CompareString(ctl.Text.Trim(), "Auto EndTask", false) == 0)

@@ -82,10 +82,13 @@ public class RegistryTweakerTests
 		using (var k = Registry.CurrentUser.CreateSubKey(Adv))
 			foreach (var v in new[] { "ShowInfoTip", "TaskbarSmallIcons", "TaskbarGlomLevel" })
 				k.DeleteValue(v, false);
+		using (var k = Registry.CurrentUser.CreateSubKey(@"Control Panel\Desktop"))
+			k.DeleteValue("MenuShowDelay", false);
 		Registry.LocalMachine.DeleteSubKeyTree(ns, false);
 		using (var f = Open())
 		{
 			Check(f, "GroupBox3", "Tool tips");
+			Check(f, "GroupBox3", "Menu Show Delay");
 			Check(f, "GroupBox5", "Use small icons");
 			Check(f, "GroupBox4", "Control Panel");
 			((ComboBox)Get(f, "cbo_taskbarbutton")).SelectedIndex = 2;
@@ -104,6 +107,8 @@ public class RegistryTweakerTests
 			}
 			using (var k = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Explorer\VisualEffects"))
 				Assert.Equal(2, k.GetValue("VisualFXSetting"));
+			using (var k = Registry.CurrentUser.OpenSubKey(@"Control Panel\Desktop"))
+				Assert.Equal("4", k.GetValue("MenuShowDelay"));
 			Assert.NotNull(Registry.LocalMachine.OpenSubKey(ns));
 			Assert.Equal("cmd /c shutdown /r /t 10", printed);
 		}
