@@ -209,7 +209,7 @@ namespace Tweaks
                     // These are the slot index followed by the out slots for name, cooked time and
                     // status. Their boxed types must match the parameters for the values to come
                     // back.
-                    object[] args = { i, "", 0f, 0, false };
+                    object[] args = { i, "", 0f, 0 };
                     HoverReflect.InvokeWithRefArgs(__instance, "GetSlot", args);
                     string itemName = (string)args[1];
                     float cookedTime = (float)args[2];

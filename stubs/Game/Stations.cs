@@ -196,13 +196,12 @@ public class CookingStation : MonoBehaviour
     public string GetHoverText() => m_name;
 
     /// <summary>A slot holds the item's name in "slot{i}" and its cooked seconds in "slot{i}_time": done at the cook time, burnt at twice that.</summary>
-    private void GetSlot(int slot, out string itemName, out float cookedTime, out int status, out bool occupied)
+    private void GetSlot(int slot, out string itemName, out float cookedTime, out int status)
     {
         ZDO zdo = m_nview.GetZDO();
         itemName = zdo.GetString("slot" + slot);
         cookedTime = zdo.GetFloat("slot" + slot + "_time");
-        occupied = itemName != "";
-        ItemConversion conversion = occupied ? GetItemConversion(itemName) : null;
+        ItemConversion conversion = itemName != "" ? GetItemConversion(itemName) : null;
         status = conversion == null || cookedTime < conversion.m_cookTime ? StatusCooking
             : cookedTime < conversion.m_cookTime * 2f ? StatusDone : StatusBurnt;
     }
