@@ -206,7 +206,7 @@ namespace Tweaks
 							}
 							if  (Operators.CompareString(ctl.Text.Trim(), "Show Hidden Wallpapers and Themes", false) == 0)
 							{
-								registrykey1 = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Wallpapers\\KnownFolders\\0\\Windows Wallpapers\\MergeFoldersp");
+								registrykey1 = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Wallpapers\\KnownFolders\\0\\Windows Wallpapers\\MergeFolders");
 								registrykey1.SetValue("%windir%\\Globalization\\MCT\\MCT-AU\\Wallpaper", "", Microsoft.Win32.RegistryValueKind.String);
 								registrykey1.SetValue("%windir%\\Globalization\\MCT\\MCT-CA\\Wallpaper", "", Microsoft.Win32.RegistryValueKind.String);
 								registrykey1.SetValue("%windir%\\Globalization\\MCT\\MCT-GB\\Wallpaper", "", Microsoft.Win32.RegistryValueKind.String);

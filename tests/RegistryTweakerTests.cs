@@ -16,6 +16,7 @@ public class RegistryTweakerTests
 {
 	const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 	const string Adv = @"Software\Microsoft\Windows\CurrentVersion\Explorer\Advanced";
+	const string Wallpapers = @"Software\Microsoft\Windows\CurrentVersion\Explorer\Wallpapers\KnownFolders\0\Windows Wallpapers\MergeFolders";
 	static readonly string[] Combos = { "cbo_Controlpanelview", "cbo_taskbarbutton", "cbo_Startmenuaction", "cbo_Recentitems", "cbo_display" };
 
 	static object Get(object o, string name) => o.GetType().GetProperty(name, Any)?.GetValue(o) ?? o.GetType().GetField(name, Any).GetValue(o);
@@ -84,11 +85,13 @@ public class RegistryTweakerTests
 				k.DeleteValue(v, false);
 		using (var k = Registry.CurrentUser.CreateSubKey(@"Control Panel\Desktop"))
 			k.DeleteValue("MenuShowDelay", false);
+		Registry.CurrentUser.DeleteSubKeyTree(Wallpapers, false);
 		Registry.LocalMachine.DeleteSubKeyTree(ns, false);
 		using (var f = Open())
 		{
 			Check(f, "GroupBox3", "Tool tips");
 			Check(f, "GroupBox3", "Menu Show Delay");
+			Check(f, "GroupBox3", "Show Hidden Wallpapers and Themes");
 			Check(f, "GroupBox5", "Use small icons");
 			Check(f, "GroupBox4", "Control Panel");
 			((ComboBox)Get(f, "cbo_taskbarbutton")).SelectedIndex = 2;
@@ -109,6 +112,8 @@ public class RegistryTweakerTests
 				Assert.Equal(2, k.GetValue("VisualFXSetting"));
 			using (var k = Registry.CurrentUser.OpenSubKey(@"Control Panel\Desktop"))
 				Assert.Equal("4", k.GetValue("MenuShowDelay"));
+			using (var k = Registry.CurrentUser.OpenSubKey(Wallpapers))
+				Assert.Equal("", k?.GetValue(@"%windir%\Globalization\MCT\MCT-US\Wallpaper"));
 			Assert.NotNull(Registry.LocalMachine.OpenSubKey(ns));
 			Assert.Equal("cmd /c shutdown /r /t 10", printed);
 		}
