@@ -21,9 +21,9 @@ namespace Tweaks
             try
             {
                 // Outdoors the ghost keeps its normal placement rules.
-                if (!((Character)__instance).InInterior()) return;
+                if (!__instance.InInterior()) return;
 
-                GameObject ghost = Traverse.Create((object)__instance).Field("m_placementGhost").GetValue<GameObject>();
+                GameObject ghost = Traverse.Create(__instance).Field("m_placementGhost").GetValue<GameObject>();
                 if (ghost == null) return;
 
                 Piece piece = ghost.GetComponent<Piece>();

@@ -17,7 +17,7 @@ namespace Tweaks
             try
             {
                 // If there is no m_piece, the hive is left as it is.
-                Piece piece = Traverse.Create((object)__instance).Field("m_piece").GetValue<Piece>();
+                Piece piece = Traverse.Create(__instance).Field("m_piece").GetValue<Piece>();
                 if (piece != null)
                 {
                     // Only this hive instance's Piece changes.

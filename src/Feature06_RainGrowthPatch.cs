@@ -33,13 +33,13 @@ namespace Tweaks
                 // A multiplier of 1 or less means no speed-up.
                 if (coverOnlyMultiplier <= 1f) return;
 
-                ZNetView nview = Traverse.Create((object)__instance).Field("m_nview").GetValue<ZNetView>();
+                ZNetView nview = Traverse.Create(__instance).Field("m_nview").GetValue<ZNetView>();
                 // Only the ZDO owner rewinds the plant time, so clients do not each apply the
                 // bonus.
                 if (nview == null || !nview.IsValid() || !nview.IsOwner()) return;
 
                 StrongBox<float> lastBox = s_lastApplied.GetOrCreateValue(__instance);
-                float now = UnityEngine.Time.time;
+                float now = Time.time;
                 float dtReal = now - lastBox.Value;
                 // A stored value of zero means the plant has never been seen; the first tick only
                 // records the time.

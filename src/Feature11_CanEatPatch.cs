@@ -20,7 +20,7 @@ namespace Tweaks
                 // Settings below 3 are raised to 3.
                 int slotCount = Mathf.Max(3, TweaksConfig.FoodSlotsCount.Value);
 
-                System.Collections.Generic.List<Player.Food> foods = __instance.GetFoods();
+                List<Player.Food> foods = __instance.GetFoods();
 
                 foreach (Player.Food food in foods)
                 {

@@ -359,7 +359,7 @@ namespace Tweaks
                 int combined = invTotal + boxTotal;
 
                 // A missing "res_amount" child throws, and the catch below logs it.
-                TMP_Text amountText = elementRoot.transform.Find("res_amount").GetComponent<TMP_Text>();
+                TMP_Text amountText = elementRoot.Find("res_amount").GetComponent<TMP_Text>();
                 amountText.text = $"{needed}/{combined}";
                 // 부족하면 빨강·흰색으로 깜빡인다.
                 amountText.color = combined >= needed
