@@ -29,20 +29,15 @@ namespace Tweaks
                 Piece piece = ghost.GetComponent<Piece>();
                 if (piece == null) return;
 
-                bool groundPiece = piece.m_groundPiece;
-                bool groundOnly = piece.m_groundOnly;
-                bool cultivatedGroundOnly = piece.m_cultivatedGroundOnly;
-                bool allowedInDungeons = piece.m_allowedInDungeons;
-
                 // The originals are saved before they are overwritten. Postfix writes them back,
                 // so the relaxed flags last only for this one UpdatePlacementGhost call.
                 __state = new State
                 {
                     Piece = piece,
-                    GroundPiece = groundPiece,
-                    GroundOnly = groundOnly,
-                    CultivatedGroundOnly = cultivatedGroundOnly,
-                    AllowedInDungeons = allowedInDungeons
+                    GroundPiece = piece.m_groundPiece,
+                    GroundOnly = piece.m_groundOnly,
+                    CultivatedGroundOnly = piece.m_cultivatedGroundOnly,
+                    AllowedInDungeons = piece.m_allowedInDungeons
                 };
 
                 piece.m_groundPiece = false;

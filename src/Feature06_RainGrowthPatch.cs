@@ -29,9 +29,9 @@ namespace Tweaks
             {
                 if (!EnvMan.IsWet()) return;
 
-                float coverOnlyMultiplier = TweaksConfig.RainGrowthMultiplier.Value;
+                float multiplier = TweaksConfig.RainGrowthMultiplier.Value;
                 // A multiplier of 1 or less means no speed-up.
-                if (coverOnlyMultiplier <= 1f) return;
+                if (multiplier <= 1f) return;
 
                 ZNetView nview = Traverse.Create(__instance).Field("m_nview").GetValue<ZNetView>();
                 // Only the ZDO owner rewinds the plant time, so clients do not each apply the
@@ -53,7 +53,7 @@ namespace Tweaks
                 Vector3 pos = __instance.transform.position;
                 // Cover of 0.5 or more counts as under a roof. If cover cannot be read, the bonus
                 // still applies.
-                if (VanillaSafeAccess.TryGetCoverForPoint(pos, 0.5f, out float cover, out bool coverAvailable)
+                if (VanillaSafeAccess.TryGetCoverForPoint(pos, 0.5f, out float cover, out bool underRoof)
                     && cover >= 0.5f) return;
 
                 ZDO zdo = nview.GetZDO();
@@ -63,8 +63,8 @@ namespace Tweaks
 
                 // Example: 5 s elapsed with multiplier 3 gives 10 s, which is 100,000,000 ticks.
                 // The plant then reads 15 s older after 5 real seconds.
-                double rounds = dtReal * (coverOnlyMultiplier - 1d);
-                long refund = (long)(rounds * System.TimeSpan.TicksPerSecond);
+                double extraSeconds = dtReal * (multiplier - 1d);
+                long refund = (long)(extraSeconds * System.TimeSpan.TicksPerSecond);
                 zdo.Set(ZDOVars.s_plantTime, plantTime - refund);
             }
             catch (System.Exception ex)

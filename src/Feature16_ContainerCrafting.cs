@@ -93,27 +93,27 @@ namespace Tweaks
 
                     // For example, GetAmount 2 with amount 3 means 6 are needed.
                     int needed = req.GetAmount(qualityLevel) * amount;
-                    int can = 0;
+                    int available = 0;
                     int maxQuality = req.m_resItem.m_itemData.m_shared.m_maxQuality;
                     string itemName = req.m_resItem.m_itemData.m_shared.m_name;
                     // Qualities run from 1 to maxQuality inclusive. The best single quality
                     // counts, not the sum across qualities: 3 at quality 1 and 4 at quality 2 give
                     // 4.
-                    for (int i = 1; i < maxQuality + 1; i++)
+                    for (int i = 1; i <= maxQuality; i++)
                     {
                         // 품질별로 인벤토리와 상자의 합계를 세어 가장 많은 값을 쓴다.
                         int invCount = inventory.CountItems(itemName, i, true);
                         int boxCount = ContainerAccessHelper.SumContainerCount(containers, itemName, i);
                         int count = invCount + boxCount;
-                        if (count > can)
+                        if (count > available)
                         {
-                            can = count;
+                            available = count;
                         }
                     }
 
                     if (requireOnly) // 하나만 필요: 하나라도 충분하면 통과
                     {
-                        if (can >= needed)
+                        if (available >= needed)
                         {
                             __result = true;
                             return false;
@@ -121,7 +121,7 @@ namespace Tweaks
                     }
                     else // 모두 필요: 하나라도 부족하면 즉시 false
                     {
-                        if (can < needed)
+                        if (available < needed)
                         {
                             __result = false;
                             return false;
@@ -189,8 +189,8 @@ namespace Tweaks
                     }
                     string itemName = req.m_resItem.m_itemData.m_shared.m_name;
                     // Quality -1 counts every quality in both the inventory and the containers.
-                    int can = inventory.CountItems(itemName, -1, true) + ContainerAccessHelper.SumContainerCount(containers, itemName, -1);
-                    if (can < req.m_amount)
+                    int available = inventory.CountItems(itemName, -1, true) + ContainerAccessHelper.SumContainerCount(containers, itemName, -1);
+                    if (available < req.m_amount)
                     {
                         __result = false;
                         return false;
@@ -236,7 +236,7 @@ namespace Tweaks
                 Feature16_ContainerSnapshot.MarkConsumed();
 
                 // ── (1) 필요량 계산: 인벤토리 몫을 먼저 잡고, 부족하면 반경을 넓혀 한 번 더 찾는다 ──
-                bool rescanNeeded = false;
+                bool rescanned = false;
 
                 List<(Piece.Requirement req, int needed, int invPart)> queue = new List<(Piece.Requirement, int, int)>();
                 bool anyShortage = false;
@@ -259,9 +259,9 @@ namespace Tweaks
                         int shortage = needed - invPart - Mathf.Min(boxCount, needed - invPart);
                         // The wider scan runs at most once per call. Containers it adds are kept
                         // for every later requirement.
-                        if (shortage > 0 && !rescanNeeded)
+                        if (shortage > 0 && !rescanned)
                         {
-                            rescanNeeded = true;
+                            rescanned = true;
                             float widerRadius = TweaksConfig.CraftFromContainersRadius.Value + ConsumeRadiusMargin;
                             foreach (Container container in ContainerAccessHelper.GetAccessibleContainers(__instance, widerRadius))
                             {
@@ -291,15 +291,14 @@ namespace Tweaks
                 }
 
                 // (3) 실제 소모 — 인벤토리 몫을 먼저 빼고 나머지를 상자에서 뺀다.
-                foreach ((Piece.Requirement req, int needed, int invPart) wait in queue)
+                foreach ((Piece.Requirement req, int needed, int invPart) entry in queue)
                 {
-                    Piece.Requirement req = wait.req;
-                    string itemName = req.m_resItem.m_itemData.m_shared.m_name;
-                    if (wait.invPart > 0)
+                    string itemName = entry.req.m_resItem.m_itemData.m_shared.m_name;
+                    if (entry.invPart > 0)
                     {
-                        inventory.RemoveItem(itemName, wait.invPart, itemQuality, true);
+                        inventory.RemoveItem(itemName, entry.invPart, itemQuality, true);
                     }
-                    int left = wait.needed - wait.invPart;
+                    int left = entry.needed - entry.invPart;
 
                     if (left > 0)
                     {
