@@ -8,12 +8,11 @@ namespace Tweaks
 {
 	public partial class RT_Registry_Tweaker : Form
 	{
-		private void btn_Apply_Click(System.Object sender, System.EventArgs e)
+		private void btn_Apply_Click(object sender, EventArgs e)
 		{
-			if (global::Tweaks.My.MyProject.Forms.Conformation.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+			if (My.MyProject.Forms.Conformation.ShowDialog() == DialogResult.OK)
 			{
-				bool Conf = global::Tweaks.My.MyProject.Forms.Conformation.CheckBox1.Checked;
-				if (Conf == true)
+				if (My.MyProject.Forms.Conformation.CheckBox1.Checked)
 					CreatePoint(true);
 				AddControlPanelReg();
 				Taskbar_Desktop();
@@ -25,8 +24,7 @@ namespace Tweaks
 				Add_reg_InternetExplorer();
 				Add_reg_Mediacenter();
 
-				Conf = global::Tweaks.My.MyProject.Forms.Restart.ShowDialog() == System.Windows.Forms.DialogResult.OK;
-				if (Conf == true)
+				if (My.MyProject.Forms.Restart.ShowDialog() == DialogResult.OK)
 					Interaction.Shell("cmd /c shutdown /r /t 10", AppWinStyle.MinimizedFocus, false, -1);
 			}
 		}
@@ -41,11 +39,9 @@ namespace Tweaks
 						if  (ht_Explorer_View["A_" + tt.Text] is string[][])
 				{
 							string[][] vl = (string[][]) ht_Explorer_View["A_" + tt.Text];
-							int i = 0;
-							for  (int i_test = vl.Length - 1;  i <= i_test; i++)
+							for  (int i = 0; i < vl.Length; i++)
 							{
-								int j = 0;
-								for  (int j_test = vl[i].Length - 1;  j <= j_test; j++)
+								for  (int j = 0; j < vl[i].Length; j++)
 								{
 									if  (j == 0)
 									{

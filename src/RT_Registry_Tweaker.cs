@@ -777,8 +777,8 @@ namespace Tweaks
 
         public void CreatePoint(bool style)
         {
-            object styleguid12 = RuntimeHelpers.GetObjectValue(Interaction.GetObject("winmgmts:{impersonationLevel=impersonate}!root/default:SystemRestore", null));
-            NewLateBinding.LateCall(styleguid12, null, "CreateRestorePoint", new object[] { "RT registry tweaks", 12, 100 }, null, null, null, true);
+            object systemRestore = Interaction.GetObject("winmgmts:{impersonationLevel=impersonate}!root/default:SystemRestore", null);
+            NewLateBinding.LateCall(systemRestore, null, "CreateRestorePoint", new object[] { "RT registry tweaks", 12, 100 }, null, null, null, true);
         }
 
         private void btn_ChangeServices_Click(object sender, EventArgs e)
