@@ -35,7 +35,7 @@ namespace Tweaks
             TweaksConfig.Init(this.Config);
 
             ApplyHarmonyPatchesIsolated();
-            // 기능8 조사 결과 고정 — '벽·불 근처에 오래 머무르면 Rested가 자동으로 부여되는' vanilla 경로는 존재하지 않는다
+            // 기능8 — '벽·불 근처에 오래 머무르면 Rested가 자동으로 부여되는' vanilla 경로는 존재하지 않는다
             // (SE_Rested는 Player.SetSleeping(false) 한 곳에서만 Add되며, vanilla의 정보 표기도 고정 상수 7초)
             Log.LogInfo($"[Tweaks:기능8-조사결과] vanilla에는 불 근처 체류 기반 Rested 자동부여 경로가 없음(SE_Rested는 SetSleeping(false)에서만 Add) — WaitSeconds는 이 모드 자체 타이머.");
 

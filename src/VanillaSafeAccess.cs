@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Tweaks
 {
-    /// <summary>vanilla 비공개 정적 메서드·필드 접근 — 대상을 설계단계에서 고정하고 리플렉션을 여기로 모아, 실제 멤버에 오류가 났을 때 한 지점만 보면 되게 한다</summary>
+    /// <summary>vanilla 비공개 정적 메서드·필드 접근 — 리플렉션을 여기로 모아, 실제 멤버에 오류가 났을 때 한 지점만 보면 되게 한다</summary>
     internal static class VanillaSafeAccess
     {
         private static bool s_loggedFailure;
@@ -33,7 +33,7 @@ namespace Tweaks
             }
         }
 
-        /// <summary>지정 지점의 덮임 정도·지붕 여부 — 설계단계 조사 결과 이 한 재료로 '비를 맞는지'와 '벌집이 덮였는지'를 표현한다(삼각형 스캔이라 부담이 커 호출 주기를 따로 제한하는 것은 각 호출부의 책임)</summary>
+        /// <summary>지정 지점의 덮임 정도·지붕 여부 — 이 한 재료로 '비를 맞는지'와 '벌집이 덮였는지'를 표현한다(삼각형 스캔이라 부담이 커 호출 주기를 따로 제한하는 것은 각 호출부의 책임)</summary>
         public static bool TryGetCoverForPoint(Vector3 point, float radius, out float coverRatio, out bool underRoof)
         {
             coverRatio = 0f;
